@@ -31,10 +31,10 @@ namespace TableExtractionFromPDF
                             var cell = tbl.Children[r * tbl.Cols + c];
                             // Line breaks inside a cell become spaces so each table row stays on
                             // one CSV line.
-                            string str = cell.Text.Replace("\n", " ");
-                            stringBuilder.Append((str ?? "").Trim());
+                            string str = cell.Text.Replace("\n", " ").Trim();
+                            stringBuilder.Append(str.IndexOfAny(new[] { ',', '"' }) < 0 ? str : '"' + str.Replace("\"", "\"\"") + '"');
                             // The last column ends the row with CRLF instead of a comma, so each
-                            // row has Cols - 1 commas.
+                            // row has Cols - 1 separators.
                             if (c != tbl.Cols - 1)
                                 stringBuilder.Append(',');
                             else
