@@ -26,7 +26,7 @@ namespace PdfExtractionStrategies
 
         public List<Table> GetTables()
         {
-            // Lines from the top down; a gap narrower than the font size joins words into a piece.
+            // Lines from the top down; a gap under the font size joins words into a piece.
             List<List<TextRenderInfo>> lines = [];
             double top = double.MaxValue;
             foreach (var word in words.OrderByDescending(w => w.Baseline))
