@@ -10,7 +10,7 @@ namespace TableExtractionFromPDF
 {
     class Program
     {
-        public static void ExactTables(string filename)
+        public static void ExtractTables(string filename)
         {
             using (PdfReader pdfReader = new PdfReader(filename))
             {
@@ -50,7 +50,7 @@ namespace TableExtractionFromPDF
 
         static void Main(string[] args)
         {
-            ExactTables(args[0]);
+            ExtractTables(args[0]);
         }
     }
 }
