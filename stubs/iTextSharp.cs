@@ -30,14 +30,13 @@ namespace iTextSharp.text.pdf.parser
 
     public class PdfReaderContentParser(PdfReader reader)
     {
-        public E ProcessContent<E>(int pageNumber, E listener) where E : IRenderListener
+        public void ProcessContent<E>(int pageNumber, E listener) where E : IRenderListener
         {
             foreach (var word in reader.Document.GetPage(pageNumber).GetWords())
             {
                 var letter = word.Letters[0];
                 listener.RenderText(new TextRenderInfo { Text = word.Text, Left = word.BoundingBox.Left, Right = word.BoundingBox.Right, Baseline = letter.StartBaseLine.Y, FontSize = letter.PointSize });
             }
-            return listener;
         }
     }
 }
